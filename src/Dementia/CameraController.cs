@@ -35,14 +35,14 @@ namespace Dementia
     {
       Vector3 originalRot = transform.eulerAngles;
       float currentShakeDuration = shakeDuration;
-      // Time runs down at decreaseFactor speed, so 1 second at 0.3 shakes for about 3.3 seconds;
-      // the saved rotation is never restored.
+      // Time runs down at decreaseFactor speed, so 1 second at 0.3 shakes for about 3.3 seconds.
       while(currentShakeDuration>0f)
       {
         transform.eulerAngles += Random.insideUnitSphere*shakeAmount;
         currentShakeDuration -= Time.deltaTime*decreaseFactor;
         yield return null;
       }// wait until we've shaken long enough
+      transform.eulerAngles = originalRot;
     } // end shake camera
   } // end class camera controller
 }
