@@ -14,11 +14,12 @@ using UnityEngine.UI;
 
 public static class Program
 {
-  static Transform player, cam, held;
-  static GameObject highlight, caption;
-  static PostProcessVolume dof;
-  static Graphic blackout;
-  static TextMeshProUGUI text;
+  // what the room's last build holds, for the status line and the tests
+  public static Transform player, cam, photo;
+  public static GameObject highlight, caption;
+  public static PostProcessVolume dof;
+  public static Graphic blackout;
+  public static TextMeshProUGUI text;
 
   public static void Main()
   {
@@ -41,7 +42,7 @@ public static class Program
     return string.Format(CultureInfo.InvariantCulture,
       "t={0:0.00}s pos={1} look=({2:0.0}, {3:0.0}) focus={4} held={5} dof={6} black={7:0.00}{8}",
       Time.time, player.position, look.x > 180 ? look.x - 360 : look.x, look.y,
-      highlight.activeSelf ? "Photo" : "-", held.parent == cam ? "Photo" : "-", dof.weight,
+      highlight.activeSelf ? "Photo" : "-", photo.parent == cam ? "Photo" : "-", dof.weight,
       blackout.canvasRenderer.GetAlpha(), caption.activeSelf ? " caption=\"" + text.text + "\"" : "");
   }
 
@@ -52,7 +53,7 @@ public static class Program
     GameManager manager = game.AddComponent<GameManager>();
     AudioSource ring = game.AddComponent<AudioSource>();
     ring.clip = new AudioClip { name = "ring", length = 2f };
-    Set(manager, "restartOnEnd", true);
+    manager.restartOnEnd = true;
     Set(manager, "endRing", ring);
     DementiaManager dementia = game.AddComponent<DementiaManager>();
     Set(dementia, "dementiaLength", 60f);
@@ -73,18 +74,17 @@ public static class Program
     player = body.transform;
     cam = eye.transform;
 
-    GameObject photo = Make("Photo", new Vector3(0, 1.6f, 2f), null);
-    photo.AddComponent<SphereCollider>().radius = 0.2f;
-    highlight = Make("Highlight", photo.transform.position, photo.transform);
+    photo = Make("Photo", new Vector3(0, 1.6f, 2f), null).transform;
+    photo.gameObject.AddComponent<SphereCollider>().radius = 0.2f;
+    highlight = Make("Highlight", photo.position, photo);
     highlight.SetActive(false);
-    InteractiveObject item = photo.AddComponent<InteractiveObject>();
+    InteractiveObject item = photo.gameObject.AddComponent<InteractiveObject>();
     Set(item, "canPickup", true);
     Set(item, "highlight", highlight);
     Set(item, "voice", Voice("photo", 4f, "That's us, at the lake.", "When was that?"));
-    GameObject back = Make("PhotoBack", new Vector3(0, 1.6f, 2.25f), photo.transform); // its far side
+    GameObject back = Make("PhotoBack", new Vector3(0, 1.6f, 2.25f), photo); // its far side
     back.AddComponent<SphereCollider>().radius = 0.1f;
     Set(back.AddComponent<InteractionViewTrigger>(), "voice", Voice("photo-back", 3f, "'Always yours.'", "Whose writing is this?"));
-    held = photo.transform;
 
     GameObject radio = Make("Radio", new Vector3(2f, 1.6f, 0), null);
     radio.AddComponent<SphereCollider>().radius = 0.3f;

@@ -1,5 +1,4 @@
-// Stand-in for the Unity engine, not Unity: objects, components, behaviours, transforms, frames,
-// coroutines, scenes and input, only as far as the game's scripts call them.
+// Stand-in for the Unity engine, not Unity: objects, behaviours, transforms, frames, scenes, input.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -192,16 +191,13 @@ namespace UnityEngine
     public static bool GetButtonDown(string buttonName) => down.Contains(buttonName);
     public static bool anyKey => held.Count > 0;
 
-    // the host's part: holds these "Axis=value" axes and buttons from now on, the buttons down on the next frame only
+    // the host's part: holds "Axis=value" axes and buttons from now on, the buttons down on the next frame only
     public static void Hold(params string[] keys)
     {
       axes.Clear(); held.Clear(); down.Clear();
-      foreach (var key in keys.Select(k => k.Trim()).Where(k => k != ""))
-      {
-        string[] kv = key.Split('=');
-        if (kv.Length == 2) axes[kv[0].Trim()] = float.Parse(kv[1], CultureInfo.InvariantCulture);
-        else { held.Add(key); down.Add(key); }
-      }
+      foreach (string[] kv in keys.Select(k => k.Trim().Split('=')).Where(kv => kv[0] != ""))
+        if (kv.Length == 2) axes[kv[0]] = float.Parse(kv[1], CultureInfo.InvariantCulture);
+        else if (held.Add(kv[0])) down.Add(kv[0]);
     }
     internal static void EndFrame() => down.Clear();
   }

@@ -1,5 +1,4 @@
-// Stand-in for the Unity engine, not Unity: vectors, rotations and the number helpers that the
-// scripts call.
+// Stand-in for the Unity engine, not Unity: vectors, rotations and number helpers.
 using System;
 using System.Globalization;
 
@@ -8,13 +7,12 @@ namespace UnityEngine
   public struct Vector2
   {
     public float x, y;
-    public Vector2(float x, float y) { this.x = x; this.y = y; }
     public static Vector2 zero => default;
     public float sqrMagnitude => x * x + y * y;
     public void Normalize()
     {
       float m = MathF.Sqrt(sqrMagnitude);
-      this = m > 1e-5f ? new Vector2(x / m, y / m) : zero;
+      x /= m; y /= m;
     }
   }
 
@@ -94,12 +92,7 @@ namespace UnityEngine
     public static int Range(int minInclusive, int maxExclusive) => rng.Next(minInclusive, maxExclusive);
     public static Vector3 insideUnitSphere
     {
-      get
-      {
-        Vector3 v;
-        do v = new Vector3(Next(), Next(), Next()); while (v.sqrMagnitude > 1f);
-        return v;
-      }
+      get { Vector3 v; do v = new Vector3(Next(), Next(), Next()); while (v.sqrMagnitude > 1f); return v; }
     }
     static float Next() => (float)rng.NextDouble() * 2f - 1f;
   }
@@ -107,8 +100,7 @@ namespace UnityEngine
   public struct Color
   {
     public float r, g, b, a;
-    public Color(float r, float g, float b, float a) { this.r = r; this.g = g; this.b = b; this.a = a; }
-    public static Color black => new Color(0, 0, 0, 1);
+    public static Color black => new Color { a = 1f };
   }
 
   public enum Space { World, Self }

@@ -1,5 +1,4 @@
-// Stand-in for the Unity engine, not Unity: camera, sphere colliders and ray casts, a character
-// controller on a flat floor, and audio that stands in for the sound device.
+// Stand-in for the Unity engine, not Unity: camera, ray casts on spheres, a flat floor, audio.
 using System;
 using System.Linq;
 

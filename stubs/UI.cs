@@ -1,5 +1,4 @@
-// Stand-in for the Unity engine's UI, TextMeshPro and post-processing, not those packages: the
-// alpha of what a canvas draws, its fades, caption text and a volume's weight.
+// Stand-in for the Unity engine's UI, TextMeshPro and post-processing, not those packages.
 using System.Collections;
 
 namespace UnityEngine
