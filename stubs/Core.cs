@@ -151,7 +151,7 @@ namespace UnityEngine
       if (inFrame) { pending = buildIndex; return; }
       foreach (var c in Object.all.ToArray()) Object.Destroy(c.gameObject);
       scenes[buildIndex]();
-      foreach (var b in Object.all.OfType<MonoBehaviour>().ToArray()) if (b.gameObject.active) b.Send("Awake");
+      Each(b => { if (b.gameObject.active) b.Send("Awake"); });
     }
 
     public static void Run(int frames)
@@ -160,9 +160,9 @@ namespace UnityEngine
       {
         frame++;
         inFrame = true;
-        Each(b => { if (b.enabled && b.gameObject.active) b.Send("Update"); });
+        Message("Update");
         Each(b => b.Step());
-        Each(b => { if (b.enabled && b.gameObject.active) b.Send("LateUpdate"); });
+        Message("LateUpdate");
         Time.time += Time.deltaTime;
         Input.EndFrame();
         inFrame = false;
@@ -170,6 +170,7 @@ namespace UnityEngine
       }
     }
 
+    static void Message(string name) => Each(b => { if (b.enabled && b.gameObject.active) b.Send(name); });
     static void Each(Action<MonoBehaviour> message)
     {
       foreach (var b in Object.all.OfType<MonoBehaviour>().ToArray()) if (!b.gameObject.destroyed) message(b);
