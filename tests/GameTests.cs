@@ -123,6 +123,23 @@ public class GameTests : IDisposable
   }
 
   [Fact]
+  public void AHeldObjectTurnsAboutTheCameraAxesAndStaysHeldWhenTheRayMisses()
+  {
+    Program.photo.GetComponent<SphereCollider>().radius = 1.2f; // the camera ends up inside it once held
+    Start();
+    Run(20, "Vertical=1");
+    Run(20, "Horizontal=-1");
+    Turn(9); // the photo 2 m ahead, the camera's right along -z
+    Run(1, "Fire1");
+    Run(1, "Mouse Y=2");
+    Near(0f, Program.photo.forward.y, 0.01f);
+    Near(0.17f, Program.photo.up.x, 0.01f);
+    Run(1, "Fire1");
+    Assert.Null(Program.photo.parent);
+    Near(0f, Program.photo.up.x, 0.01f);
+  }
+
+  [Fact]
   public void TurningTheFarSideIntoViewSpeaksOnce()
   {
     Start();

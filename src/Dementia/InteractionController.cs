@@ -37,9 +37,9 @@ namespace Dementia
         // The trigger is taken from the hit collider itself, not its parents, and is updated even
         // while interacting.
         promptTrigger = hit.collider.GetComponent<InteractionViewTrigger>();
-      } else // otherwise reset our reference..
+      } else // otherwise reset our reference, but keep the held object..
       {
-        SetCurrentObject(null);
+        if(!isInteracting) SetCurrentObject(null);
         promptTrigger = null;
       }
 
@@ -109,8 +109,8 @@ namespace Dementia
     // transforms the current object by look transform..
     public void RotateObject(Vector2 inputLook){
       // Assumes an object is held; called only while IsInteracting is true.
-      currentObject.transform.Rotate(camTransform.InverseTransformDirection(camTransform.up), inputLook.x * rotationSpeed, Space.World);
-      currentObject.transform.Rotate(camTransform.InverseTransformDirection(camTransform.right), inputLook.y * rotationSpeed, Space.World);
+      currentObject.transform.Rotate(camTransform.up, inputLook.x * rotationSpeed, Space.World);
+      currentObject.transform.Rotate(camTransform.right, inputLook.y * rotationSpeed, Space.World);
     } // end rotate object
     public void CheckViewTrigger(){
       if(promptTrigger != null && promptTrigger.CanTrigger()) promptTrigger.Trigger();
