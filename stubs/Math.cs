@@ -23,6 +23,7 @@ namespace UnityEngine
     public static Vector3 zero => default;
     public static Vector3 forward => new Vector3(0, 0, 1);
     public float sqrMagnitude => Dot(this, this);
+    public void Normalize() => this = this * (1f / MathF.Sqrt(sqrMagnitude));
     public static float Dot(Vector3 a, Vector3 b) => a.x * b.x + a.y * b.y + a.z * b.z;
     internal static Vector3 Cross(Vector3 a, Vector3 b) => new Vector3(a.y * b.z - a.z * b.y, a.z * b.x - a.x * b.z, a.x * b.y - a.y * b.x);
     public static Vector3 operator +(Vector3 a, Vector3 b) => new Vector3(a.x + b.x, a.y + b.y, a.z + b.z);

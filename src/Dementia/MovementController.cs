@@ -59,8 +59,11 @@ namespace Dementia
     } // end manage player state
     // to make sure everything is consistent with objects
     private void LateUpdate(){
-      // set the direction of the player relative towards camera forward
-      Vector3 dir = cam.transform.forward*inputVector.y + cam.transform.transform.right*inputVector.x;
+      // set the direction of the player relative towards camera forward, kept flat so looking down doesn't slow walking
+      Vector3 forward = cam.transform.forward;
+      forward.y = 0f;
+      forward.Normalize();
+      Vector3 dir = forward*inputVector.y + cam.transform.transform.right*inputVector.x;
 
       // x + z (horizontal) movement..
       moveDir.x = dir.x*walkSpeed;
@@ -78,6 +81,7 @@ namespace Dementia
 
       // move the character based on final direction..
       charController.Move(moveDir*Time.deltaTime);
+      inputVector = Vector2.zero; // used up; input sets it again each frame, so a disabled input stops walking
     } // end late update
   } // end class movement controller
 
