@@ -133,7 +133,6 @@ namespace UnityEngine
       Quaternion q = Quaternion.AngleAxis(angle, axis);
       rotation = relativeTo == Space.World ? q * rotation : rotation * q;
     }
-    public Vector3 InverseTransformDirection(Vector3 direction) => Quaternion.Inverse(rotation) * direction;
   }
 
   // the host's part, which Unity's player loop plays: scenes by build index and frames

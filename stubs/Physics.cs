@@ -30,7 +30,8 @@ namespace UnityEngine
     public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance)
     {
       hitInfo = default;
-      Vector3 d = direction * (1f / MathF.Sqrt(direction.sqrMagnitude));
+      Vector3 d = direction;
+      d.Normalize();
       float nearest = maxDistance;
       foreach (var sphere in Object.all.OfType<SphereCollider>().Where(s => s.gameObject.active))
       {
