@@ -63,7 +63,7 @@ namespace Dementia
       Vector3 forward = cam.transform.forward;
       forward.y = 0f;
       forward.Normalize();
-      Vector3 dir = forward*inputVector.y + cam.transform.transform.right*inputVector.x;
+      Vector3 dir = forward*inputVector.y + cam.transform.right*inputVector.x;
 
       // x + z (horizontal) movement..
       moveDir.x = dir.x*walkSpeed;
@@ -77,7 +77,7 @@ namespace Dementia
       } else {
         // standard gravity progression
         moveDir += Physics.gravity*gravityFactor*Time.deltaTime;
-      };
+      }
 
       // move the character based on final direction..
       charController.Move(moveDir*Time.deltaTime);
